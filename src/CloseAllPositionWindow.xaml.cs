@@ -1,5 +1,5 @@
 using I4Framework;
-using I4Framework.Define;
+using static I4Framework.Define;
 using System;
 using System.Drawing;
 using System.Windows;
@@ -29,7 +29,7 @@ namespace Order
         {
             InitializeComponent();
             this.DataContext = pdata;
-            this.Icon = App.Current.MainWindow.Icon;
+            this.Icon = Application.Current.MainWindow.Icon;
             this.btn_ok.Click += new RoutedEventHandler(btn_ok_Click);
             this.btn_cancel.Click += new RoutedEventHandler(btn_cancel_Click);
             this.radio1.Click += new RoutedEventHandler(radio1_Click);

@@ -3,21 +3,12 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using Order.Windows;
 using System.Collections.ObjectModel;
 using System.Windows.Media.Effects;
 using TCoreAPI;
-using Adapters;
 using CommonControl;
-using globalLib.pub;
 using type_def = CommonControl.CommonDatatype.type_def;
-using OrderView;
 using I4Framework;
-using Order.UserControls;
-using Order.Controller;
-using Shell;
-using Order.Controllers;
-using OrderManager.Controller;
 
 namespace Order
 {

@@ -4,16 +4,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 
 
-using Shell;
 using TCoreAPI;
-using Adapters;
-using Shell.FutureODBC;
 using CommonControl;
-using globalLib.pub;
-using OrderManager.Controller;
-using Order.Controllers;
 using I4Framework;
-using Order.Controller;
 using System.Windows.Resources;
 
 using DG = System.Drawing;

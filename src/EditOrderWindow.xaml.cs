@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using TCTradeWrapperAPILib;
-using TradeWrapper;
 using TCoreAPI;
 
 namespace Order

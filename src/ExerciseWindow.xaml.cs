@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using I4Framework.Utilities;
-using I4Framework.Service;
 using Xceed.Wpf.Toolkit;
 
 namespace Order

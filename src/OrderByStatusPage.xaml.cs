@@ -1,5 +1,3 @@
-using Bravifen.Infrastructure;
-using NORDEVEL.Utility;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using I4Framework;
-using I4Framework.Service;
 using I4Framework.Utilities;
 using System;
 using System.Windows;

@@ -7,7 +7,7 @@ using System.Windows.Documents;
 using TCTradeWrapperAPILib;
 using Newtonsoft.Json;
 using I4Framework;
-using I4Framework.Define;
+using static I4Framework.Define;
 using TCoreAPI;
 using TCoreService;
 using System.Windows.Controls.Primitives;
@@ -135,6 +135,29 @@ namespace Order
                     }
                     RestoreGridRowSize();
                 }
+            }
+            catch (Exception ex)
+            {
+                Func.SystemLogger(LogStatus.Error, this, new[] { ex.Message + Environment.NewLine + ex.StackTrace });
+            }
+        }
+
+        //初始化交易API
+        private void InitTradeAPI()
+        {
+            try
+            {
+                // TradeAPI is assigned first, so a panel that loads meanwhile starts no second
+                // setup. The handlers are attached before the queries, and the group and plain
+                // account lists come back through TradeAPI_OnAccountUpdate.
+                TradeAPI = new CTCTradeAPIEx();
+                TradeAPI.OnInstrumentInfoUpdate += TradeAPI_OnInstrumentInfoUpdate;
+                TradeAPI.OnAccountUpdate += TradeAPI_OnAccountUpdate;
+                TradeAPI.OnExecutionReport += TradeAPI_OnExecutionReport;
+                TradeAPI.OnReportReset += TradeAPI_OnReportReset;
+                TradeAPI.OnExecTCReport += TradeAPI_OnExecTCReport;
+                TradeAPI.QueryAccountData(CTCTradeAPIEx.ACCOUNT_DATA_TYPE_GROUP_ACCOUNT, "", "");
+                TradeAPI.QueryAccountData(CTCTradeAPIEx.ACCOUNT_DATA_TYPE_ACCOUNT, "", "");
             }
             catch (Exception ex)
             {
@@ -650,7 +673,7 @@ namespace Order
                                                 // no price, which shows as blank.
                                                 posData.LongAvgPrice = outData.LongAvgPrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.LongAvgPrice);
                                                 posData.ShortAvgPrice = outData.ShortAvgPrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.ShortAvgPrice);
-                                                posData.AvgPrice = outData.AvgPrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.AvgPrice);
+                                                posData.AvgPrice = outData.AvgPrice == long.MinValue ? 0 : outData.AvgPrice;
                                                 posData.FrozenAmount = outData.FrozenAmount;
                                                 posData.LongFrozen = outData.LongFrozen;
                                                 posData.ShortFrozen = outData.ShortFrozen;
@@ -864,6 +887,7 @@ namespace Order
                                         // Passing true copies only the quantity and price fields
                                         // into an existing row.
                                         SendMessageToUC4(posData, true);
+                                        SendMessageToUC5(posData);
                                     }
                                     catch (Exception ex)
                                     {
@@ -1078,7 +1102,7 @@ namespace Order
                                         int Side = outData.Side;
                                         string Symbol = outData.Symbol;
                                         string Tax = outData.Tax == long.MinValue ? "" : ((decimal)outData.Tax / new decimal(10000000000)).ToString("N");
-                                        string TradingDay = outData.TradingDay;
+                                        int TradingDay = outData.TradingDay;
                                         string CloseVolume = outData.GetItemData("CloseVolume");
                                         int CloseQuantity = outData.CloseQuantity;
 
@@ -2803,7 +2827,22 @@ namespace Order
         //發送訊息至UC5-損益查詢
         private void SendMessageToUC5(PositionData pdata)
         {
-
+            try
+            {
+                // The strategy view lists the same row objects that the position cache keeps
+                // for this account and symbol, so one update reaches both views.
+                foreach (PositionData data in Common.positionDatas)
+                {
+                    if (data.Account == pdata.Account && data.Symbol == pdata.Symbol && !Common.positionDatas2.Contains(data))
+                    {
+                        Common.positionDatas2.Add(data);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Func.SystemLogger(LogStatus.Error, this, new[] { ex.Message + Environment.NewLine + ex.StackTrace });
+            }
         }
 
         //向主機重取保證金資料

@@ -10,6 +10,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using I4Framework;
+using Utilities = I4Framework.Utilities;
 using TCTradeWrapperAPILib;
 using TCoreAPI;
 using TCoreService;

@@ -14,12 +14,9 @@ using I4Framework;
 using System.Windows.Threading;
 
 using Util = TCoreAPI.Util;
-using TCoreService.Service.Quote;
 using TCQuoteWrapperAPILib;
-using TCoreService.Service.Account;
 
 using TCTradeWrapperAPILib;
-using TCoreService.Service.Trade;
 using Xceed.Wpf.Toolkit;
 
 using Define = I4Framework.Define;
@@ -95,6 +92,17 @@ namespace Order
                 {
                     new Thread(() =>
                     {
+                        try
+                        {
+                            // The host creates the quote API; the first panel subscribes to it.
+                            QuoteAPI = TCoreService.ConnectChecker.QuoteAPI;
+                            QuoteAPI.OnQuoteData += QuoteAPI_OnQuoteData;
+                            QuoteAPI.OnCommandMsg += QuoteAPI_OnCommandMsg;
+                        }
+                        catch (Exception ex)
+                        {
+                            Func.SystemLogger(Define.LogStatus.ERROR, this, ex.Message + Environment.NewLine + ex.StackTrace);
+                        }
                     }).Start();
                 }
             }

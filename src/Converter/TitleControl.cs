@@ -4,11 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media;
-using Adapters;
 using CommonControl;
-using globalLib.pub;
-using OrderManager.Controller;
-using Shell;
 using System.Windows.Media.Animation;
 using type_def = CommonControl.CommonDatatype.type_def;
 

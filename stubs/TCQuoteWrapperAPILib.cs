@@ -1,0 +1,125 @@
+// Stand-in for TCQuoteWrapperAPILib, the wrapper of the quote service. The service can't be had
+// here: TCQuoteAPIEx answers from the stand-ins' data file (see StandInData.cs). It names the
+// symbols and, when a handler subscribes to OnQuoteData, sends that handler the latest quote of
+// every quoted symbol, and the theoretical value of every quoted option.
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using StandIns;
+
+namespace TCQuoteWrapperAPILib
+{
+    public enum EN_DATA_TYPE { DT_QUOTE, DT_GREEKS }
+
+    public enum EN_SECURITY_TYPE { ST_STOCK, ST_FUTURE, ST_OPTION }
+
+    /// <summary>
+    /// The limit colours, in the colour codes of Order.Common.getColorType.
+    /// </summary>
+    public enum EN_COLOR_TYPE { CT_UPPERLIMIT = 3, CT_LOWERLIMIT = 4 }
+
+    /// <summary>
+    /// Prices are scaled by 10^10; long.MinValue means no value.
+    /// </summary>
+    public class QuoteDataStock
+    {
+        public short Exchange { get; set; }
+        public string Security { get; set; }
+        public string Symbol { get; set; }
+        public long TradingPrice { get; set; } = long.MinValue;
+        public long ReferencePrice { get; set; } = long.MinValue;
+        public long UpperLimitPrice { get; set; } = long.MinValue;
+        public long LowerLimitPrice { get; set; } = long.MinValue;
+        public long Bid { get; set; } = long.MinValue;
+        public long Ask { get; set; } = long.MinValue;
+        public long Change { get; set; } = long.MinValue;
+        public int BidVolume { get; set; }
+        public int AskVolume { get; set; }
+    }
+
+    public class QuoteDataFuture : QuoteDataStock
+    {
+        public string Month { get; set; }
+        /// <summary>
+        /// yyyyMMdd, 0 for none.
+        /// </summary>
+        public int EndDate { get; set; }
+        public long SettlementPrice { get; set; } = long.MinValue;
+    }
+
+    public class QuoteDataOption : QuoteDataFuture
+    {
+        public string CallPut { get; set; }
+        public long StrikePrice { get; set; } = long.MinValue;
+        /// <summary>
+        /// The underlying future's trading price.
+        /// </summary>
+        public long Future { get; set; } = long.MinValue;
+    }
+
+    public class OptionGreeks
+    {
+        public string Symbol { get; set; }
+        public long TheoVal { get; set; } = long.MinValue;
+    }
+
+    public interface ITCQuoteAPIEx
+    {
+        string GetSymbolName(string symbol);
+    }
+
+    public class TCQuoteAPIEx : ITCQuoteAPIEx
+    {
+        /// <summary>
+        /// A new handler gets the quotes on another thread; the service keeps no handler, since
+        /// it sends nothing after that.
+        /// </summary>
+        public event Action<int, int, object> OnQuoteData
+        {
+            add { Task.Run(() => SendQuotes(value)); }
+            remove { }
+        }
+
+        public event Action<int, int, string> OnCommandMsg;
+
+        /// <summary>
+        /// The instrument's name, or "" for an unknown symbol.
+        /// </summary>
+        public string GetSymbolName(string symbol)
+        {
+            Instrument instrument = StandInState.Current.Instrument(symbol);
+            return instrument == null ? "" : instrument.Name;
+        }
+
+        private static void SendQuotes(Action<int, int, object> handler)
+        {
+            StandInState state = StandInState.Current;
+            foreach (JObject quote in state.Quotes)
+            {
+                string symbol = (string)quote["Symbol"];
+                Instrument instrument = state.Instrument(symbol);
+                JObject data = instrument == null ? new JObject() : new JObject(instrument.QuoteFields.Select(f => new JProperty(f.Key, f.Value)));
+                data.Merge(quote);
+                if (symbol.StartsWith("TC.O."))
+                {
+                    JObject future = instrument == null ? null : state.Quotes.FirstOrDefault(q => (string)q["Symbol"] == instrument.Underlying);
+                    if (future != null)
+                    {
+                        data["Future"] = future["TradingPrice"];
+                    }
+                    handler((int)EN_SECURITY_TYPE.ST_OPTION, (int)EN_DATA_TYPE.DT_QUOTE, data.ToObject<QuoteDataOption>());
+                    handler((int)EN_SECURITY_TYPE.ST_OPTION, (int)EN_DATA_TYPE.DT_GREEKS, data.ToObject<OptionGreeks>());
+                }
+                else if (symbol.StartsWith("TC.F."))
+                {
+                    handler((int)EN_SECURITY_TYPE.ST_FUTURE, (int)EN_DATA_TYPE.DT_QUOTE, data.ToObject<QuoteDataFuture>());
+                }
+                else
+                {
+                    handler((int)EN_SECURITY_TYPE.ST_STOCK, (int)EN_DATA_TYPE.DT_QUOTE, data.ToObject<QuoteDataStock>());
+                }
+            }
+        }
+    }
+}
