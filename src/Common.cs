@@ -171,7 +171,7 @@ namespace Order
                                 }
                                 else if (type == 2) //position
                                 {
-                                    PositionData pData = dataGrid.Items[j] as PositionData;
+                                    object pData = dataGrid.Items[j];
                                     Binding binding = column2.Binding as Binding;
                                     if (binding != null && binding.Path != null)
                                     {

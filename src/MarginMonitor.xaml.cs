@@ -245,6 +245,7 @@ namespace Order
             {
                 CheckBox cb = sender as CheckBox;
                 string broker_acc = cb.Tag.ToString();
+                MarginData data = cb.DataContext as MarginData;
                 // 下單區
                 if (UserControl3.self != null)
                 {
@@ -258,9 +259,9 @@ namespace Order
                 }
 
                 // 下方報價區
-                ToggleButtons.self.ShowReportData(cb.IsChecked == true, broker_acc);
+                ToggleButtons.self.ShowReportData(cb.IsChecked == true, data.BrokerID + "-" + data.Account);
                 // 上方倉位區
-                ToggleButtons.self.ShowPositionData(cb.IsChecked == true, broker_acc);
+                ToggleButtons.self.ShowPositionData(cb.IsChecked == true, data.BrokerID + "-" + data.Account);
             }
             catch (Exception error)
             {

@@ -796,7 +796,7 @@ namespace Order
                                         PositionData posData = new PositionData(
                                             outData.Account,
                                             productExtName,
-                                            outData.Side == 2 ? "Short" : "Long",
+                                            outData.Side.ToString(),
                                             outData.Quantity,
                                             outData.TodayLongQty - outData.TodayShortQty,
                                             outData.YdLongQty - outData.YdShortQty,
@@ -805,7 +805,7 @@ namespace Order
                                             outData.AvgPrice == long.MinValue ? 0 : outData.AvgPrice,
                                             outData.LongAvgPrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.LongAvgPrice),
                                             outData.ShortAvgPrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.ShortAvgPrice),
-                                            outData.UnrealizedPL == long.MinValue ? 0 : outData.UnrealizedPL / 10000000000,
+                                            outData.UnrealizedPL == long.MinValue ? 0 : (decimal)outData.UnrealizedPL / new decimal(10000000000),
                                             outData.BrokerID,
                                             outData.Symbol,
                                             outData.CurrencyToSystem,

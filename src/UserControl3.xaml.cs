@@ -57,9 +57,9 @@ namespace Order
                     // IsChecked is nullable; an unset state counts as hidden.
                     data.ChkStatus = tBtn.IsChecked == true ? true : false;
                     //uc2
-                    ToggleButtons.self.ShowReportData(data.ChkStatus, data.Account);
+                    ToggleButtons.self.ShowReportData(data.ChkStatus, data.BrokerID + "-" + data.Account);
                     //uc3
-                    ToggleButtons.self.ShowPositionData(data.ChkStatus, data.Account);
+                    ToggleButtons.self.ShowPositionData(data.ChkStatus, data.BrokerID + "-" + data.Account);
                     break;
                 }
             }
