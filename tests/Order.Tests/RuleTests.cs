@@ -15,8 +15,8 @@ namespace Order.Tests
         [InlineData(1, 40, 100, 150, 50, 4)]            // beyond the lower limit
         [InlineData(1, 120, 100, 150, 50, 1)]           // between reference and upper limit
         [InlineData(1, 60, 100, 150, 50, 2)]            // between lower limit and reference
-        [InlineData(1, 160, 100, 0, 50, 1)]             // missing upper limit: plain comparison
-        [InlineData(1, 40, 100, 150, long.MinValue, 2)] // missing lower limit: plain comparison
+        [InlineData(1, 160, 100, 0, 50, 1)]             // upper limit 0: plain comparison
+        [InlineData(1, 120, 100, long.MinValue, 50, 1)] // upper limit with no value: plain comparison
         [InlineData(2, 120, 100, 150, 50, 0)]           // other types are neutral
         public void getColorType_codes_the_price_against_reference_and_limits(int type, long value, long reference, long upper, long lower, int expected)
         {
@@ -51,11 +51,12 @@ namespace Order.Tests
         public void Risk_is_current_margin_over_Dynamic()
         {
             MarginData row = Row();
-            row.EndingBalance = 101200m.ToString("N");
-            row.CurrMargin = 30000m.ToString("N");
+            row.EndingBalance = 100000m.ToString("N");
+            // 0.29645 is rounded to four places first, to even: 29.64%, not 29.65%.
+            row.CurrMargin = 29645m.ToString("N");
             Assert.Equal(29.64m.ToString("F2") + "%", row.Risk);
-            row.GrossPL = (-1200m).ToString("N");
-            Assert.Equal(30m.ToString("F2") + "%", row.Risk);
+            row.GrossPL = (-50000m).ToString("N");
+            Assert.Equal(59.29m.ToString("F2") + "%", row.Risk);
         }
 
         [Fact]
