@@ -147,9 +147,9 @@ namespace Order
         {
             try
             {
-                // TradeAPI is assigned first, so a panel that loads meanwhile starts no second
-                // setup. The handlers are attached before the queries, and the group and plain
-                // account lists come back through TradeAPI_OnAccountUpdate.
+                // TradeAPI is assigned first, which narrows the time in which another panel's
+                // Loaded still sees it null. The handlers are attached before the queries, and the
+                // group and plain account lists come back through TradeAPI_OnAccountUpdate.
                 TradeAPI = new CTCTradeAPIEx();
                 TradeAPI.OnInstrumentInfoUpdate += TradeAPI_OnInstrumentInfoUpdate;
                 TradeAPI.OnAccountUpdate += TradeAPI_OnAccountUpdate;
