@@ -30,6 +30,7 @@ namespace StandIns
 
     internal class StandInState
     {
+        private static readonly object loadLock = new object();
         private static StandInState current;
 
         public List<Instrument> Instruments { get; set; } = new List<Instrument>();
@@ -50,7 +51,7 @@ namespace StandIns
         {
             get
             {
-                lock (typeof(StandInState))
+                lock (loadLock)
                 {
                     if (current == null)
                     {
