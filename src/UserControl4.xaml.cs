@@ -76,9 +76,7 @@ namespace Order
                         break;
                     case "OrderManager_PositionReloadOK":
                         StopReloadTimer();
-                        btn_reload.IsEnabled = true;
-                        btn_reload.Content = Func.GetResource("Margin.k26", "Reload").ToString();
-                        border_loading.Visibility = Visibility.Collapsed;
+                        EndReload();
                         break;
                     case "OrderManager_ShowQueryPositionFailMsgWindow":
                         ShowQueryFailMessageWindow(int.Parse(MsgData.ToString()));
@@ -108,7 +106,6 @@ namespace Order
 
         private void ReloadTimeOut(object state)
         {
-            StopReloadTimer();
             ShowQueryFailMessageWindow((int)DialogType.OpenPositionOutOfTime);
         }
 
@@ -132,16 +129,23 @@ namespace Order
                     DialogWindow dialog = new DialogWindow(msg_type, true, "", "");
                     dialog.Owner = Application.Current.MainWindow;
                     dialog.ShowDialog();
-
-                    btn_reload.IsEnabled = true;
-                    btn_reload.Content = Func.GetResource("Margin.k26", "Reload").ToString();
-                    border_loading.Visibility = Visibility.Collapsed;
+                    EndReload();
                 }
                 catch (Exception ex)
                 {
                     Func.SystemLogger(Define.LogStatus.Error, this, new[] { ex.Message + Environment.NewLine + ex.StackTrace });
                 }
             }));
+        }
+
+        /// <summary>
+        /// The reload button comes back and the loading overlay goes.
+        /// </summary>
+        private void EndReload()
+        {
+            btn_reload.IsEnabled = true;
+            btn_reload.Content = Func.GetResource("Margin.k26", "Reload").ToString();
+            border_loading.Visibility = Visibility.Collapsed;
         }
 
         private void btn_exercise_Click(object sender, RoutedEventArgs e)
