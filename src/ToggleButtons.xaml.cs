@@ -521,7 +521,7 @@ namespace Order
                                         }
                                         if (mData == null)
                                         {
-                                            mData = new MarginData(outData.AccountName, outData.LoginID, outData.BrokerID, outData.Account, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
+                                            mData = new MarginData(outData.AccountName, outData.LoginID, outData.BrokerID, outData.Account, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", outData.CurrencyToClient, "");
                                             Common.marginData.Add(mData);
                                         }
 
@@ -655,7 +655,7 @@ namespace Order
                                             // rows.
                                             if (posData.BrokerID == outData.BrokerID && posData.Account == outData.Account && posData.Symbol == outData.Symbol)
                                             {
-                                                posData.YQty = outData.Quantity;
+                                                posData.YQty = outData.YdLongQty - outData.YdShortQty;
                                                 posData.YdLongQty = outData.YdLongQty;
                                                 posData.YdShortQty = outData.YdShortQty;
                                                 // Zero is assigned before the real value. TQty below

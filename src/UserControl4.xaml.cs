@@ -1,5 +1,6 @@
 using I4Framework;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
@@ -81,9 +82,23 @@ namespace Order
                     case "OrderManager_ShowQueryPositionFailMsgWindow":
                         ShowQueryFailMessageWindow(int.Parse(MsgData.ToString()));
                         break;
+                    case "OrderManager_ReCalcPL":
+                        // The account's floating P/L, the DayPL of its shown rows, goes to its margin rows.
+                        decimal sum = 0;
+                        foreach (PositionData data in Common.positionDatas)
+                        {
+                            decimal pl = 0;
+                            if (data.IsShow && data.BrokerID + "-" + data.Account == MsgData.ToString() && decimal.TryParse(data.DayPL, out pl))
+                            {
+                                sum += pl;
+                            }
+                        }
+                        Func.SendMessage(this, Define.MSG_TYPE.StringData, new List<string> { MsgData.ToString(), sum.ToString() }, "ChangeAccountPositionPL");
+                        view.Refresh();
+                        break;
                     default:
-                        // OrderManager_RefreshPositionData, OrderManager_UpdatePosition and
-                        // OrderManager_ReCalcPL: rows were added, shown, hidden or recalculated.
+                        // OrderManager_RefreshPositionData and OrderManager_UpdatePosition: rows
+                        // were added, shown or hidden.
                         view.Refresh();
                         break;
                 }
