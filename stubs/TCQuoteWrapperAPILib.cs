@@ -1,10 +1,12 @@
 // Stand-in for TCQuoteWrapperAPILib, the wrapper of the quote service. The service can't be had
 // here: TCQuoteAPIEx answers from the stand-ins' data file (see StandInData.cs). It names the
-// symbols and, when a handler subscribes to OnQuoteData, sends that handler the latest quote of
-// every quoted symbol, and the theoretical value of every quoted option.
+// symbols, keeps the handlers subscribed to OnQuoteData, and sends each of them, about once a
+// second, the latest quote of every quoted symbol and the theoretical value of every quoted option.
 using System;
+using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
+using I4Framework;
 using Newtonsoft.Json.Linq;
 using StandIns;
 
@@ -50,7 +52,7 @@ namespace TCQuoteWrapperAPILib
 
     public class QuoteDataOption : QuoteDataFuture
     {
-        public string CallPut { get; set; }
+        public string CallPut { get; set; } = "";
         public long StrikePrice { get; set; } = long.MinValue;
         /// <summary>
         /// The underlying future's trading price.
@@ -71,14 +73,28 @@ namespace TCQuoteWrapperAPILib
 
     public class TCQuoteAPIEx : ITCQuoteAPIEx
     {
+        private readonly List<Action<int, int, object>> handlers = new List<Action<int, int, object>>();
+        private Timer feed;
+
         /// <summary>
-        /// A new handler gets the quotes on another thread; the service keeps no handler, since
-        /// it sends nothing after that.
+        /// The subscribed handlers get the quotes on the feed's thread, from the first
+        /// subscription on, once a second.
         /// </summary>
         public event Action<int, int, object> OnQuoteData
         {
-            add { Task.Run(() => SendQuotes(value)); }
-            remove { }
+            add
+            {
+                lock (handlers)
+                {
+                    handlers.Add(value);
+                    if (feed == null)
+                    {
+                        feed = new Timer(_ => SendToHandlers());
+                        feed.Change(0, Timeout.Infinite);
+                    }
+                }
+            }
+            remove { lock (handlers) { handlers.Remove(value); } }
         }
 
         public event Action<int, int, string> OnCommandMsg;
@@ -90,6 +106,31 @@ namespace TCQuoteWrapperAPILib
         {
             Instrument instrument = StandInState.Current.Instrument(symbol);
             return instrument == null ? "" : instrument.Name;
+        }
+
+        /// <summary>
+        /// The next round starts a second after this one ends, so rounds never overlap. A round
+        /// that throws is logged.
+        /// </summary>
+        private void SendToHandlers()
+        {
+            try
+            {
+                List<Action<int, int, object>> current;
+                lock (handlers)
+                {
+                    current = handlers.ToList();
+                }
+                foreach (Action<int, int, object> handler in current)
+                {
+                    SendQuotes(handler);
+                }
+            }
+            catch (Exception ex)
+            {
+                Func.SystemLogger(Define.LogStatus.Error, this, new[] { ex.Message + Environment.NewLine + ex.StackTrace });
+            }
+            feed.Change(1000, Timeout.Infinite);
         }
 
         private static void SendQuotes(Action<int, int, object> handler)

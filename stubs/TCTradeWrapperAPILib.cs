@@ -113,8 +113,8 @@ namespace TCTradeWrapperAPILib
         public string BrokerID { get; set; }
         public string Account { get; set; }
         public string AccountName { get; set; }
-        public string Symbol { get; set; }
-        public string CallPut { get; set; }
+        public string Symbol { get; set; } = "";
+        public string CallPut { get; set; } = "";
         public string CurrencyToSystem { get; set; }
         public int Side { get; set; }
         public int Quantity { get; set; }
@@ -184,7 +184,7 @@ namespace TCTradeWrapperAPILib
         public string BrokerName { get; set; }
         public string Account { get; set; }
         public string AccountName { get; set; }
-        public string Symbol { get; set; }
+        public string Symbol { get; set; } = "";
         public string OrderID { get; set; }
         public string OrgOrderID { get; set; }
         public int Side { get; set; }
@@ -210,9 +210,9 @@ namespace TCTradeWrapperAPILib
         public string OrderID { get; set; }
         public string BrokerID { get; set; }
         public string Account { get; set; }
-        public string Symbol { get; set; }
-        public string CallPut { get; set; }
-        public string Group { get; set; }
+        public string Symbol { get; set; } = "";
+        public string CallPut { get; set; } = "";
+        public string Group { get; set; } = "";
         public string UserKey1 { get; set; }
         public string ExecTypeText { get; set; }
         public int ExecType { get; set; }
@@ -256,8 +256,8 @@ namespace TCTradeWrapperAPILib
     {
         public string ReportID { get; set; }
         public string OrderID { get; set; }
-        public string Symbol { get; set; }
-        public string CallPut { get; set; }
+        public string Symbol { get; set; } = "";
+        public string CallPut { get; set; } = "";
         public string UserKey1 { get; set; }
         public int Side { get; set; }
         public int PositionEffect { get; set; }

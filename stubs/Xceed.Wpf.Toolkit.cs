@@ -121,7 +121,7 @@ namespace Xceed.Wpf.Toolkit
         }
 
         /// <summary>
-        /// Text that is not a whole number is put back to the current Value.
+        /// Text that is not a whole number, or is below Minimum, is put back to the current Value.
         /// </summary>
         private void Commit()
         {
@@ -130,7 +130,7 @@ namespace Xceed.Wpf.Toolkit
             {
                 Value = null;
             }
-            else if (int.TryParse(textBox.Text, out typed))
+            else if (int.TryParse(textBox.Text, out typed) && !(Minimum.HasValue && typed < Minimum.Value))
             {
                 Value = typed;
             }
