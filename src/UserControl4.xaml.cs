@@ -84,16 +84,17 @@ namespace Order
                         break;
                     case "OrderManager_ReCalcPL":
                         // The account's floating P/L, the DayPL of its shown rows, goes to its margin rows.
+                        string key = MsgData.ToString();
                         decimal sum = 0;
                         foreach (PositionData data in Common.positionDatas)
                         {
                             decimal pl = 0;
-                            if (data.IsShow && data.BrokerID + "-" + data.Account == MsgData.ToString() && decimal.TryParse(data.DayPL, out pl))
+                            if (data.IsShow && data.BrokerID + "-" + data.Account == key && decimal.TryParse(data.DayPL, out pl))
                             {
                                 sum += pl;
                             }
                         }
-                        Func.SendMessage(this, Define.MSG_TYPE.StringData, new List<string> { MsgData.ToString(), sum.ToString() }, "ChangeAccountPositionPL");
+                        Func.SendMessage(this, Define.MSG_TYPE.StringData, new List<string> { key, sum.ToString() }, "ChangeAccountPositionPL");
                         view.Refresh();
                         break;
                     default:
