@@ -4,6 +4,7 @@ using I4Framework.Utilities;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
@@ -74,14 +75,17 @@ namespace Order
                             rowobj_temp.DetailsVisibility = System.Windows.Visibility.Visible;
                             // The matches are gathered on a worker thread, while each Add is
                             // posted back to the UI thread, since the observable collection is
-                            // bound to the row's details. Clearing first keeps repeated expands
-                            // from duplicating the closings.
-                            data.DetailData.Clear();
+                            // bound to the row's details. Each expand binds a new collection, so
+                            // adds still queued for an earlier expand go to the old one and
+                            // repeated expands don't duplicate the closings. The closings are
+                            // copied here on the UI thread, which is where they are changed.
+                            ObservableCollection<ClosedPositionData> details = data.DetailData = new ObservableCollection<ClosedPositionData>();
+                            List<ClosedPositionData> closings = Common.closedPositionDatas.ToList();
                             new Thread(() =>
                             {
                                 try
                                 {
-                                    foreach (ClosedPositionData data_detail in Common.closedPositionDatas)
+                                    foreach (ClosedPositionData data_detail in closings)
                                     {
                                         // A closing belongs to this summary row when BrokerID,
                                         // Account and Symbol all match.
@@ -89,7 +93,7 @@ namespace Order
                                         {
                                             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new System.Threading.ThreadStart(() =>
                                             {
-                                                data.DetailData.Add(data_detail);
+                                                details.Add(data_detail);
                                             }));
                                         }
                                     }

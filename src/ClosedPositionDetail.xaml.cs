@@ -1,7 +1,9 @@
 using I4Framework;
 using static I4Framework.Define;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -20,6 +22,10 @@ namespace Order
         /// only on the UI thread.
         /// </summary>
         ObservableCollection<ClosedPositionData> DetailData = new ObservableCollection<ClosedPositionData>();
+        /// <summary>
+        /// Counts the show messages, so that adds queued for an earlier one are dropped.
+        /// </summary>
+        int showCount = 0;
         public ClosedPositionDetail()
         {
             InitializeComponent();
@@ -43,9 +49,12 @@ namespace Order
                     // The panel is cleared even when the data is not a ClosedPositionData, so a
                     // message like that leaves it empty.
                     DetailData.Clear();
+                    int show = ++showCount;
                     if (MsgData is ClosedPositionData)
                     {
                         ClosedPositionData data = MsgData as ClosedPositionData;
+                        // Taken here on the UI thread, which is where the closings are changed.
+                        List<ClosedPositionData> closings = Common.closedPositionDatas.ToList();
                         new Thread(() =>
                         {
                             try
@@ -53,14 +62,15 @@ namespace Order
                                 // The panel is filled with every closing that matches BrokerID,
                                 // Account and Symbol. Each match is added through the dispatcher
                                 // at ContextIdle, so the rows appear gradually rather than all at
-                                // once.
-                                foreach (ClosedPositionData data_detail in Common.closedPositionDatas)
+                                // once. An add queued before a later show message is dropped.
+                                foreach (ClosedPositionData data_detail in closings)
                                 {
                                     if (data_detail.BrokerID == data.BrokerID && data_detail.Account == data.Account && data_detail.Symbol == data.Symbol)
                                     {
                                         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new System.Threading.ThreadStart(() =>
                                         {
-                                            DetailData.Add(data_detail);
+                                            if (show == showCount)
+                                                DetailData.Add(data_detail);
                                         }));
                                     }
                                 }

@@ -100,6 +100,7 @@ namespace Order
 
                 // One string per grid row, built up column by column.
                 List<string> columnContent = new List<string>();
+                int written = 0; // columns written so far
                 for (int k = 0; k < dataGrid.Items.Count; k++)
                 {
                     string row = ""; // get column content
@@ -119,17 +120,17 @@ namespace Order
                                 continue;
                             if (column2.DisplayIndex != i)
                                 continue;
-                            // The comma is tied to the display position, not to the count written,
-                            // so a skipped column at position 0 leaves a leading comma. With
-                            // visible columns at positions 1 and 2 only, the heading is ",A,B".
-                            if (i > 0)
+                            // The comma follows the count written, not the display position, so a
+                            // skipped column at position 0 leaves no leading comma. With visible
+                            // columns at positions 1 and 2 only, the heading is "A,B".
+                            if (written > 0)
                                 heading += ",";
                             heading += column2.Header;
 
                             for (int j = 0; j < dataGrid.Items.Count; j++)
                             {
                                 string row = columnContent[j];
-                                if (i > 0)
+                                if (written > 0)
                                     row += ",";
                                 if (type == 0) //margin
                                 {
@@ -191,6 +192,7 @@ namespace Order
                             }
                             // Each display position belongs to one column, so the search stops at
                             // the first match.
+                            written++;
                             break;
                         }
                     }
@@ -201,9 +203,9 @@ namespace Order
                 save.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 save.Title = Func.GetResource("TradeReport.k62", "Export CSV").ToString();
                 save.FileName = name + ".csv";
-                // The dialog result is not read; cancelling keeps the prefilled name, so an empty
-                // FileName is the only way the save is skipped.
-                save.ShowDialog();
+                // Cancelling keeps the prefilled name, so the save is skipped on the dialog result.
+                if (save.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                    return;
 
                 string filename = "";
                 if (save.FileName != "")      // 當有指定路徑與檔名時儲存
@@ -211,11 +213,11 @@ namespace Order
                 else
                     return;
 
-                StreamWriter sw;
+                StreamWriter sw = null;
                 try
                 {
                     // FileMode.Create overwrites an existing file. A write failure is shown to the
-                    // user and leaves the writer unclosed.
+                    // user and the writer is closed.
                     sw = new StreamWriter(new FileStream(filename, System.IO.FileMode.Create, FileAccess.ReadWrite), Encoding.UTF8);
                     sw.WriteLine(heading);
 
@@ -228,6 +230,8 @@ namespace Order
                 catch (Exception exp)
                 {
                     System.Windows.Forms.MessageBox.Show(exp.Message);
+                    if (sw != null)
+                        sw.Dispose();
                 }
             }
             catch (Exception ex)

@@ -109,7 +109,7 @@ namespace Order
             }
             else if (m_type == (int)DialogType.ExecTimeOut)
             {
-                // text1 is not assigned in this branch.
+                this.text1.Text = I4Framework.Func.GetResource("OrderManager.DialogWindow.k13", "Execution Timeout").ToString();
                 this.text2.Visibility = System.Windows.Visibility.Collapsed;
                 this.text3.Visibility = System.Windows.Visibility.Collapsed;
                 this.btn_ok.Content = I4Framework.Func.GetResource("OrderManager.DialogWindow.k01", "").ToString();

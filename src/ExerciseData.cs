@@ -245,7 +245,7 @@ namespace Order
         /// <summary>
         /// 申報狀態
         /// </summary>
-        public string ExecStatus { get { return this._ExecStatus; } set { if (this._ExecStatus == value) return; this._ExecStatus = value; this.Notify("ExecStatus"); } }
+        public string ExecStatus { get { return this._ExecStatus; } set { if (this._ExecStatus == value) return; this._ExecStatus = value; this.Notify("ExecStatus"); this.Notify("ExecStatusString"); } }
         /// <summary>
         /// 取得申報狀態字串
         /// </summary>

@@ -39,10 +39,11 @@ namespace Order
         //放棄履約
         void btn_giveUp_Click(object sender, RoutedEventArgs e)
         {
+            // An empty quantity box sends nothing and keeps the window open, with the box to fill.
+            if (this.intUpDown_qty.Value == null)
+                return;
             try
             {
-                // Value is a nullable int, so an empty box throws here; the catch logs it and
-                // finally still closes the window without sending anything.
                 int qty = this.intUpDown_qty.Value.Value;
                 if (ToggleButtons.TradeAPI != null)
                 {
@@ -166,10 +167,11 @@ namespace Order
 
         void btn_ok_Click(object sender, RoutedEventArgs e)
         {
+            // An empty quantity box behaves as in btn_giveUp_Click.
+            if (this.intUpDown_qty.Value == null)
+                return;
             try
             {
-                // An empty quantity behaves as in btn_giveUp_Click: it is logged and the window
-                // closes.
                 int qty = this.intUpDown_qty.Value.Value;
                 if (this.checkBox_autoExercise.IsChecked == true)
                 {

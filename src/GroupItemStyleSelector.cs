@@ -30,8 +30,8 @@ namespace Order
             CollectionViewGroup pGroup = null;
             try
             {
-                //Use reflection to get the parent group.
-                pGroup = (CollectionViewGroup)group.Items.GetType().GetProperty("Parent", System.Reflection.BindingFlags.GetProperty).GetValue(group, null);
+                //Use reflection to get the parent group, an internal property of the group's own type.
+                pGroup = (CollectionViewGroup)group.GetType().GetProperty("Parent", System.Reflection.BindingFlags.GetProperty | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(group, null);
             }
             catch (Exception)
             {

@@ -180,28 +180,31 @@ namespace Order
             btn_reload.Content = Func.GetResource("Margin.k29", "Reloading...").ToString();
             // One-shot timer that fires after 10 seconds with no repeat (period 0). The
             // OrderManager_MarginReloadOK message disposes it first. The callback runs on a
-            // thread-pool thread, and that is why ShowQueryFaileMessageWindow marshals to the
-            // Dispatcher.
+            // thread-pool thread and hands its work to the Dispatcher.
             reloadTimer = new System.Threading.Timer(ReloadTimeOut, null, 10000, 0);
             Func.SendMessage(this, Define.MessageType.I4_Log, "", "ReloadMarginData");
         }
 
         private void ReloadTimeOut(object state)
         {
-            // Disposes the one-shot timer so a later reload starts a new one. The reference is
-            // also cleared so MarginReloadOK does not dispose it again.
-            if (reloadTimer != null)
+            // Runs on a thread-pool thread, so the timer is checked on the UI thread, where
+            // MarginReloadOK clears it: a reply that got there first stops the failure dialog.
+            this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                reloadTimer.Dispose();
-                reloadTimer = null;
-            }
-
-            ShowQueryFaileMessageWindow(7); // RefreshVerificationFail 
+                // Disposes the one-shot timer so a later reload starts a new one. The reference
+                // is also cleared so MarginReloadOK does not dispose it again.
+                if (reloadTimer != null)
+                {
+                    reloadTimer.Dispose();
+                    reloadTimer = null;
+                    ShowQueryFaileMessageWindow(7); // RefreshVerificationFail 
+                }
+            }));
         }
 
         private void ShowQueryFaileMessageWindow(int msg_type)
         {
-            // It can be called from the timer thread, so all UI work is queued to the UI thread.
+            // All UI work is queued to the UI thread.
             // The reload button and the loading overlay are reset only after the modal dialog
             // closes.
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate()
@@ -768,7 +771,8 @@ namespace Order
                     if (filter_type == "account")
                     {
                         list_filter_brokerAcc.Sort();
-                        list_filter_brokerAcc_temp.Clear();
+                        // The unselected options; the _temp list keeps the cancel snapshot.
+                        List<string> list_unselected_brokerAcc = new List<string>();
                         foreach (string str in list_filter_brokerAcc)
                         {
                             StackPanel stackPanel = new StackPanel();
@@ -797,15 +801,15 @@ namespace Order
                             if (!list_filter_brokerAcc.Contains(brokerAccount) &&
                                 Common.dict_groupID_showAcc.ContainsKey(groupID) &&
                                 Common.dict_groupID_showAcc[groupID].Contains(brokerAccount) &&
-                                !list_filter_brokerAcc_temp.Contains(brokerAccount))
+                                !list_unselected_brokerAcc.Contains(brokerAccount))
                             {
-                                list_filter_brokerAcc_temp.Add(brokerAccount);
+                                list_unselected_brokerAcc.Add(brokerAccount);
                             }
                         }
                         #endregion
 
-                        list_filter_brokerAcc_temp.Sort();
-                        foreach (string str in list_filter_brokerAcc_temp)
+                        list_unselected_brokerAcc.Sort();
+                        foreach (string str in list_unselected_brokerAcc)
                         {
                             StackPanel stackPanel = new StackPanel();
                             stackPanel.Orientation = System.Windows.Controls.Orientation.Horizontal;
@@ -826,8 +830,8 @@ namespace Order
 
                         // The snapshot of the committed filter is taken only when the popup first
                         // opens. Cancel restores it. Clicking the icon again while the popup is
-                        // open keeps the snapshot from the first opening, even though the option
-                        // list is rebuilt.
+                        // open keeps the snapshot from the first opening, while the option list
+                        // is rebuilt.
                         if (!floatingFilter.IsOpen)
                         {
                             floatingFilter.IsOpen = true;
@@ -841,7 +845,8 @@ namespace Order
                     else if (filter_type == "currency")
                     {
                         list_filter_currency.Sort();
-                        list_filter_currency_temp.Clear();
+                        // The unselected options; the _temp list keeps the cancel snapshot.
+                        List<string> list_unselected_currency = new List<string>();
                         foreach (string str in list_filter_currency)
                         {
                             StackPanel stackPanel = new StackPanel();
@@ -870,15 +875,15 @@ namespace Order
                             if (!list_filter_currency.Contains(Currency) &&
                                 Common.dict_groupID_showAcc.ContainsKey(groupID) &&
                                 Common.dict_groupID_showAcc[groupID].Contains(margin.BrokerID + "-" + margin.Account) &&
-                                !list_filter_currency_temp.Contains(Currency))
+                                !list_unselected_currency.Contains(Currency))
                             {
-                                list_filter_currency_temp.Add(Currency);
+                                list_unselected_currency.Add(Currency);
                             }
                         }
                         #endregion
 
-                        list_filter_currency_temp.Sort();
-                        foreach (string str in list_filter_currency_temp)
+                        list_unselected_currency.Sort();
+                        foreach (string str in list_unselected_currency)
                         {
                             StackPanel stackPanel = new StackPanel();
                             stackPanel.Orientation = System.Windows.Controls.Orientation.Horizontal;

@@ -11,6 +11,7 @@ namespace Order
     {
         private string account = "";
         private bool isFirstLoad = true;
+        private int productType = 0;
 
         public OrderReport(String acc = "", int product_type = 0)
         {
@@ -31,6 +32,7 @@ namespace Order
         {
             InitializeComponent();
             account = acc;
+            productType = product_type;
             this.Loaded += new RoutedEventHandler(OrderReport_Loaded);
             // productType is static on ToggleButtons and shared by every instance; it is set again
             // in Loaded.
@@ -44,7 +46,7 @@ namespace Order
             if (isFirstLoad)
             {
                 isFirstLoad = false;
-                int val = 0;
+                int val = productType;
 
                 if (Tag != null)
                 {
@@ -56,7 +58,7 @@ namespace Order
                 }
 
                 // A numeric Tag overrides the constructor's product_type; a missing or non-numeric
-                // Tag resets it to 0.
+                // Tag keeps it.
                 ToggleButtons.productType = val;
 
                 ToggleButtons tb = new ToggleButtons(account);

@@ -425,7 +425,7 @@ namespace Order
             {
                 Func.SystemLogger(I4Framework.Define.LogStatus.LOG_ERROR, this, new string[] { exception.Message + Environment.NewLine + exception.StackTrace });
             }
-            if (this.Side == 2)
+            if (int.Parse(side) == 2)
             {
                 this._AvailableAmount = -this._AvailableAmount;
             }
@@ -1022,6 +1022,7 @@ namespace Order
                     this._AvgPrice = value;
                     this.Notify("AvgPrice");
                     this.Notify("Sort_AvgPrice");
+                    this.Notify("AvgPriceString");
                     // Cost depends on AvgPrice, so it is recomputed on each change.
                     this.CalcCost();
                 }
@@ -3280,6 +3281,7 @@ namespace Order
                 {
                     this._LeftDay = value;
                     this.Notify("LeftDay");
+                    this.Notify("LeftDayString");
                 }
             }
         }

@@ -994,7 +994,7 @@ namespace Order
                                         string ExecStatus = outData.GetItemData("ExecStatus");
 
                                         //只有數字時做轉換
-                                        if (InsertTime.Length <= 6 && InsertTime.IndexOf(':') < 0)
+                                        if (InsertTime != "" && InsertTime.Length <= 6 && InsertTime.IndexOf(':') < 0)
                                         {
                                             int old = int.Parse(InsertTime);
                                             InsertTime = String.Format("{0:00}:{1:00}:{2:00}", (old / 10000) % 100, (old / 100) % 100, old % 100);
@@ -2117,13 +2117,13 @@ namespace Order
                         //依帳號清單設定按鈕狀態
                         foreach (ToggleButton child in wrapPanel.Children)
                         {
-                            // A button is checked when its Tag appears anywhere within msgData as
-                            // a substring.
-                            child.IsChecked = msgData.Contains(child.Tag.ToString());
+                            // A button is checked when its Tag is one of msgData's
+                            // comma-separated accounts.
+                            child.IsChecked = msgData.Split(',').Contains(child.Tag.ToString());
                         }
                         foreach (ToggleButton child in wrapPanel_Group.Children)
                         {
-                            child.IsChecked = msgData.Contains(child.Tag.ToString());
+                            child.IsChecked = msgData.Split(',').Contains(child.Tag.ToString());
                         }
 
                         // The list for the named group is emptied, or created if missing, before

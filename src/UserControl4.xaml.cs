@@ -122,7 +122,13 @@ namespace Order
 
         private void ReloadTimeOut(object state)
         {
-            ShowQueryFailMessageWindow((int)DialogType.OpenPositionOutOfTime);
+            // On the UI thread, where OrderManager_PositionReloadOK stops the timer: a reply that
+            // got there first stops the failure dialog.
+            this.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (reloadTimer != null)
+                    ShowQueryFailMessageWindow((int)DialogType.OpenPositionOutOfTime);
+            }));
         }
 
         private void StopReloadTimer()
@@ -137,7 +143,7 @@ namespace Order
         private void ShowQueryFailMessageWindow(int msg_type)
         {
             StopReloadTimer();
-            // Called from the timer thread too, so the dialog is shown on the UI thread.
+            // The dialog is queued to the UI thread.
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate ()
             {
                 try

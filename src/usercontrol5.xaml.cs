@@ -155,8 +155,8 @@ namespace Order
                                         string strTickSize = tickSize.ToString();
                                         // The decimal places are counted from the tick size text.
                                         // For "0.05", Length is 4 and the '.' is at index 1, so 4
-                                        // - 1 - 1 = 2 places.
-                                        precision = strTickSize.Length - strTickSize.IndexOf('.') - 1;
+                                        // - 1 - 1 = 2 places. A whole tick such as "5" has none.
+                                        precision = strTickSize.IndexOf('.') < 0 ? 0 : strTickSize.Length - strTickSize.IndexOf('.') - 1;
                                     }
                                     else
                                     {

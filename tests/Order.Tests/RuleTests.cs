@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Order;
 using Xunit;
 
@@ -96,6 +97,16 @@ namespace Order.Tests
             Assert.Equal("50 ETF Put Dec26 2.900", row.ProductName);
             Assert.Equal("510050 202612 P 2900", row.Product);
             Assert.Null(Row("TC.O.SSE.UNKNOWN", "1", "0").ProductName);
+        }
+
+        [Fact]
+        public void A_status_change_refreshes_the_shown_status_text()
+        {
+            ExerciseData row = Row("TC.O.SSE.510050.202612.P.2900", "1", "0");
+            List<string> changed = new List<string>();
+            row.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            row.ExecStatus = "-1";
+            Assert.Contains("ExecStatusString", changed);
         }
     }
 
