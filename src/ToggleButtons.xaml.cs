@@ -2115,15 +2115,16 @@ namespace Order
                         }
 
                         //依帳號清單設定按鈕狀態
+                        // A button is checked when its Tag is one of msgData's comma-separated
+                        // accounts.
+                        string[] checkedAccounts = msgData.Split(',');
                         foreach (ToggleButton child in wrapPanel.Children)
                         {
-                            // A button is checked when its Tag is one of msgData's
-                            // comma-separated accounts.
-                            child.IsChecked = msgData.Split(',').Contains(child.Tag.ToString());
+                            child.IsChecked = checkedAccounts.Contains(child.Tag.ToString());
                         }
                         foreach (ToggleButton child in wrapPanel_Group.Children)
                         {
-                            child.IsChecked = msgData.Split(',').Contains(child.Tag.ToString());
+                            child.IsChecked = checkedAccounts.Contains(child.Tag.ToString());
                         }
 
                         // The list for the named group is emptied, or created if missing, before
