@@ -13,7 +13,7 @@ namespace Order
 
             CollectionViewGroup group = item as CollectionViewGroup;
             // The returned parent is discarded, so this call does not affect the chosen style.
-            abc.GetParentObject(container);
+            DependencyObjectExtensions.GetParentObject(container);
 
             // A new UserControl2 is created on every call only to look up its resources.
             UserControl2 itemUsercontrol = new UserControl2();

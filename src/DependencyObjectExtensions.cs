@@ -7,7 +7,7 @@ namespace Order
     /// <summary>
     /// Provides extension methods for walking up the element tree.
     /// </summary>
-    public static class abc
+    public static class DependencyObjectExtensions
     {
         /// <summary>
         /// works around VisualTreeHelper.GetParent problems by falling back to LogicalTree.Parent
