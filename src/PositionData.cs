@@ -15,7 +15,7 @@ namespace Order
     /// </summary>
     public class PositionData : INotifyPropertyChanged
     {
-        private PropertyChangedEventHandler ah;
+        private PropertyChangedEventHandler propertyChanged;
         private bool _IsShow;
         private string _Account;
         private string _AccountName;
@@ -170,24 +170,24 @@ namespace Order
         private object _QuoteDataGreeks;
 
         /// <summary>
-        /// The event is stored in the plain delegate field ah. Add and remove are lock-free, so
-        /// handlers can subscribe from any thread without a lock.
+        /// The event is stored in the plain delegate field propertyChanged. Add and remove are
+        /// lock-free, so handlers can subscribe from any thread without a lock.
         /// </summary>
         public event PropertyChangedEventHandler PropertyChanged
         {
             add
             {
-                PropertyChangedEventHandler e = this.ah;
+                PropertyChangedEventHandler current = this.propertyChanged;
                 while (true)
                 {
-                    PropertyChangedEventHandler handler2 = e;
+                    PropertyChangedEventHandler snapshot = current;
                     // Build the new invocation list from the snapshot. Delegates are immutable, so
                     // the field itself is never edited in place.
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler) Delegate.Combine(handler2, value);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler) Delegate.Combine(snapshot, value);
                     // Publish only if no other thread swapped the field since the snapshot. If one
-                    // did, e receives the current value and the loop retries against it.
-                    e = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.ah, handler3, handler2);
-                    if (ReferenceEquals(e, handler2))
+                    // did, current receives the field's value and the loop retries against it.
+                    current = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, updated, snapshot);
+                    if (ReferenceEquals(current, snapshot))
                     {
                         return;
                     }
@@ -195,15 +195,15 @@ namespace Order
             }
             remove
             {
-                PropertyChangedEventHandler e = this.ah;
+                PropertyChangedEventHandler current = this.propertyChanged;
                 while (true)
                 {
-                    PropertyChangedEventHandler handler2 = e;
+                    PropertyChangedEventHandler snapshot = current;
                     // Same compare-and-swap retry as add. Removing a handler that is not present
                     // leaves the list unchanged and still ends the loop.
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler) Delegate.Remove(handler2, value);
-                    e = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.ah, handler3, handler2);
-                    if (ReferenceEquals(e, handler2))
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler) Delegate.Remove(snapshot, value);
+                    current = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, updated, snapshot);
+                    if (ReferenceEquals(current, snapshot))
                     {
                         return;
                     }
@@ -219,10 +219,10 @@ namespace Order
         {
             // Copy the delegate to a local first, so an unsubscribe between the null check and the
             // call cannot leave a null to invoke.
-            PropertyChangedEventHandler ah = this.ah;
-            if (ah != null)
+            PropertyChangedEventHandler handler = this.propertyChanged;
+            if (handler != null)
             {
-                ah(this, new PropertyChangedEventArgs(propName));
+                handler(this, new PropertyChangedEventArgs(propName));
             }
         }
 
@@ -235,32 +235,32 @@ namespace Order
             if (this.Symbol.Contains("6A"))
             {
                 TCoreAPI.Util.InstrumentInfo info = TCoreAPI.Util.GetInstrumentInfo(this.Symbol);
-                decimal result = new decimal(0L);
-                decimal d = new decimal(0L);
+                decimal pointValue = 0M;
+                decimal marketValue = 0M;
                 // If the instrument's point value does not parse, the cell shows "-" rather than a
                 // number.
-                if (decimal.TryParse(info.PointValue, out result))
+                if (decimal.TryParse(info.PointValue, out pointValue))
                 {
-                    decimal num3 = new decimal(0L);
+                    decimal price = 0M;
                     // Price fallback order: settlement, then trading, then reference. A failed
                     // parse yields 0, which falls through to the next source.
-                    decimal.TryParse(this.SettlementPrice, out num3);
-                    if (num3 <= 0M)
+                    decimal.TryParse(this.SettlementPrice, out price);
+                    if (price <= 0M)
                     {
-                        decimal.TryParse(this.TradingPrice, out num3);
+                        decimal.TryParse(this.TradingPrice, out price);
                     }
-                    if (num3 <= 0M)
+                    if (price <= 0M)
                     {
-                        decimal.TryParse(this.ReferencePrice, out num3);
+                        decimal.TryParse(this.ReferencePrice, out price);
                     }
                     // Example: price 1.25, point value 100000, Qty 2 gives 250000. With Side 2
                     // this becomes -250000, shown as "-250,000.00" under "N".
-                    d = num3 * result * this.Qty;
+                    marketValue = price * pointValue * this.Qty;
                     if (this.Side == 2)
                     {
-                        d = -d;
+                        marketValue = -marketValue;
                     }
-                    this.MarketValue = ((double) d).ToString("N");
+                    this.MarketValue = ((double) marketValue).ToString("N");
                 }
                 else
                 {
@@ -280,23 +280,23 @@ namespace Order
             {
                 // AvgPrice is held as an integer scaled by 10^10. Example: 25000000000 becomes
                 // 2.5.
-                decimal num = (decimal) this.AvgPrice / 10000000000M;
+                decimal avgPrice = this.AvgPrice / 10000000000M;
                 // A negative scaled price shows "-" instead of a cost.
-                if (num >= 0M)
+                if (avgPrice >= 0M)
                 {
-                    decimal d = new decimal(0L);
-                    string pointValue = TCoreAPI.Util.GetInstrumentInfo(this.Symbol).PointValue;
-                    if (decimal.TryParse(pointValue, out d))
+                    decimal pointValue = 0M;
+                    string pointValueText = TCoreAPI.Util.GetInstrumentInfo(this.Symbol).PointValue;
+                    if (decimal.TryParse(pointValueText, out pointValue))
                     {
                         if (this.Side == 1)
                         {
                             // Example: 2.5 × Qty 4 × point value 50 gives 500, shown as "500.00".
                             // With any other Side the same inputs give -500.
-                            this.PositionCost = ((double) ((num * this.Qty) * d)).ToString("N");
+                            this.PositionCost = ((double) ((avgPrice * this.Qty) * pointValue)).ToString("N");
                         }
                         else
                         {
-                            this.PositionCost = ((double) (((num * -this.Qty) * d))).ToString("N");
+                            this.PositionCost = ((double) (((avgPrice * -this.Qty) * pointValue))).ToString("N");
                         }
                         // The cost is read back from its formatted text. The "N" group separators
                         // parse under the same culture. A cost of exactly zero leaves ColorCost
@@ -417,9 +417,9 @@ namespace Order
             {
                 // Available = |Qty| − |FrozenAmount|. Example: Qty 10 with 3 frozen gives 7. The
                 // AvailableAmount getter recomputes the same value on every read.
-                decimal num = Math.Abs(this._Qty);
-                decimal num2 = Math.Abs((decimal) this._FrozenAmount);
-                this._AvailableAmount = (int) (num - num2);
+                decimal absQty = Math.Abs(this._Qty);
+                decimal absFrozen = Math.Abs((decimal) this._FrozenAmount);
+                this._AvailableAmount = (int) (absQty - absFrozen);
             }
             catch (Exception exception)
             {
@@ -530,21 +530,21 @@ namespace Order
         {
             if (this.Symbol.StartsWith("TC.O."))
             {
-                int num = -1;
+                int leftDay = -1;
                 try
                 {
                     // Today is truncated to midnight, so the time of day does not shift the count.
-                    DateTime time = Convert.ToDateTime(DateTime.Now.ToString("yyyy/MM/dd"));
-                    DateTime time2 = Convert.ToDateTime(this.EndDate);
+                    DateTime today = Convert.ToDateTime(DateTime.Now.ToString("yyyy/MM/dd"));
+                    DateTime endDate = Convert.ToDateTime(this.EndDate);
                     // The expiry day counts as a day left. Example: EndDate tomorrow gives 2;
                     // EndDate today gives 1; yesterday gives 0, which hides the hint.
-                    num = time2.Subtract(time).Days + 1;
-                    this.LeftDay = num;
+                    leftDay = endDate.Subtract(today).Days + 1;
+                    this.LeftDay = leftDay;
                 }
                 catch (Exception)
                 {
                 }
-                if ((num > 0) && (num <= 7))
+                if ((leftDay > 0) && (leftDay <= 7))
                 {
                     this.TimeCloseVisibility = Visibility.Visible;
                 }
@@ -552,20 +552,20 @@ namespace Order
                 {
                     this.TimeCloseVisibility = Visibility.Collapsed;
                 }
-                decimal result = new decimal(0L);
-                decimal d2 = new decimal(0L);
-                decimal.TryParse(this.FutureTradingPrice, out result);
-                decimal.TryParse(this.StrikePrice, out d2);
-                int num2 = 0;
+                decimal futurePrice = 0M;
+                decimal strikePrice = 0M;
+                decimal.TryParse(this.FutureTradingPrice, out futurePrice);
+                decimal.TryParse(this.StrikePrice, out strikePrice);
+                int netQty = 0;
                 // QtyString is net long minus short, or "0" when Qty is 0.
-                int.TryParse(this.QtyString, out num2);
+                int.TryParse(this.QtyString, out netQty);
                 // Without both a future price and a strike, moneyness cannot be judged, so only
                 // the out-of-the-money hints apply.
-                if ((result == 0M) || (d2 == 0M))
+                if ((futurePrice == 0M) || (strikePrice == 0M))
                 {
                     this.ExerciseVisibility1 = Visibility.Collapsed;
                     this.ExerciseVisibility2 = Visibility.Collapsed;
-                    if (num2 > 0)
+                    if (netQty > 0)
                     {
                         this.ExerciseVisibility3 = Visibility.Visible;
                         this.ExerciseVisibility4 = Visibility.Collapsed;
@@ -580,11 +580,11 @@ namespace Order
                 {
                     // Call is in the money when the future trades above the strike. Equality
                     // counts as out of the money.
-                    if (result > d2)
+                    if (futurePrice > strikePrice)
                     {
                         this.ExerciseVisibility3 = Visibility.Collapsed;
                         this.ExerciseVisibility4 = Visibility.Collapsed;
-                        if (num2 > 0)
+                        if (netQty > 0)
                         {
                             this.ExerciseVisibility1 = Visibility.Visible;
                             this.ExerciseVisibility2 = Visibility.Collapsed;
@@ -599,7 +599,7 @@ namespace Order
                     {
                         this.ExerciseVisibility1 = Visibility.Collapsed;
                         this.ExerciseVisibility2 = Visibility.Collapsed;
-                        if (num2 > 0)
+                        if (netQty > 0)
                         {
                             this.ExerciseVisibility3 = Visibility.Visible;
                             this.ExerciseVisibility4 = Visibility.Collapsed;
@@ -615,11 +615,11 @@ namespace Order
                 {
                     // Put is in the money when the future trades below the strike. Equality counts
                     // as out of the money.
-                    if (result < d2)
+                    if (futurePrice < strikePrice)
                     {
                         this.ExerciseVisibility3 = Visibility.Collapsed;
                         this.ExerciseVisibility4 = Visibility.Collapsed;
-                        if (num2 > 0)
+                        if (netQty > 0)
                         {
                             this.ExerciseVisibility1 = Visibility.Visible;
                             this.ExerciseVisibility2 = Visibility.Collapsed;
@@ -634,7 +634,7 @@ namespace Order
                     {
                         this.ExerciseVisibility1 = Visibility.Collapsed;
                         this.ExerciseVisibility2 = Visibility.Collapsed;
-                        if (num2 > 0)
+                        if (netQty > 0)
                         {
                             this.ExerciseVisibility3 = Visibility.Visible;
                             this.ExerciseVisibility4 = Visibility.Collapsed;
@@ -907,7 +907,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.TQtyString == null) ? "" : this.TQtyString.Replace("%", ""), out result);
                 return result;
             }
@@ -949,7 +949,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.YQtyString == null) ? "" : this.YQtyString.Replace("%", ""), out result);
                 return result;
             }
@@ -1000,7 +1000,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.QtyString == null) ? "" : this.QtyString.Replace("%", ""), out result);
                 return result;
             }
@@ -1076,11 +1076,11 @@ namespace Order
                     }
                     else
                     {
-                        decimal num = new decimal(0L);
-                        decimal.TryParse(this._OpenPL, out num);
-                        decimal result = new decimal(0L);
-                        decimal.TryParse(this.OpenCost, out result);
-                        if (result == 0M)
+                        decimal openPL = 0M;
+                        decimal.TryParse(this._OpenPL, out openPL);
+                        decimal openCost = 0M;
+                        decimal.TryParse(this.OpenCost, out openCost);
+                        if (openCost == 0M)
                         {
                             this.OpenPLPercent = "0%";
                         }
@@ -1089,7 +1089,7 @@ namespace Order
                             // Percentage against the absolute open cost, so the sign follows the
                             // P/L alone. Example: P/L 50 on cost -1000 gives "5.00%". A zero or
                             // unparsable cost gives "0%".
-                            this.OpenPLPercent = string.Format("{0:F2}%", (num / Math.Abs(result)) * 100M);
+                            this.OpenPLPercent = string.Format("{0:F2}%", (openPL / Math.Abs(openCost)) * 100M);
                         }
                     }
                 }
@@ -1100,7 +1100,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.OpenPL == null) ? "" : this.OpenPL.Replace("%", ""), out result);
                 return result;
             }
@@ -1130,7 +1130,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.OpenPLPercent == null) ? "" : this.OpenPLPercent.Replace("%", ""), out result);
                 return result;
             }
@@ -1160,24 +1160,24 @@ namespace Order
                     }
                     else
                     {
-                        decimal num = new decimal(0L);
-                        decimal.TryParse(this._DayPL, out num);
-                        decimal result = new decimal(0L);
-                        decimal.TryParse(this.Commission, out result);
+                        decimal dayPL = 0M;
+                        decimal.TryParse(this._DayPL, out dayPL);
+                        decimal commission = 0M;
+                        decimal.TryParse(this.Commission, out commission);
                         // Net = day P/L − commission, and assigning it runs the NetPL setter,
                         // which also updates its colour and percentage. Example: 120 − 20 gives
                         // "100.00".
-                        this.NetPL = (num - result).ToString("N");
-                        decimal d2 = new decimal(0L);
-                        decimal.TryParse(this.PositionCost, out d2);
-                        if (d2 == 0M)
+                        this.NetPL = (dayPL - commission).ToString("N");
+                        decimal positionCost = 0M;
+                        decimal.TryParse(this.PositionCost, out positionCost);
+                        if (positionCost == 0M)
                         {
                             this.DayPLPercent = "0%";
                         }
                         else
                         {
                             // Example: day P/L 100 against cost -2000 gives "5.00%".
-                            this.DayPLPercent = string.Format("{0:F2}%", (num / Math.Abs(d2)) * 100M);
+                            this.DayPLPercent = string.Format("{0:F2}%", (dayPL / Math.Abs(positionCost)) * 100M);
                         }
                     }
                 }
@@ -1188,7 +1188,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.DayPL == null) ? "" : this.DayPL.Replace("%", ""), out result);
                 return result;
             }
@@ -1218,7 +1218,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.DayPLPercent == null) ? "" : this.DayPLPercent.Replace("%", ""), out result);
                 return result;
             }
@@ -1240,15 +1240,15 @@ namespace Order
                     this._NetPL = value;
                     this.Notify("NetPL");
                     this.Notify("Sort_NetPL");
-                    decimal result = new decimal(0L);
-                    decimal.TryParse(this._NetPL, out result);
+                    decimal netPL = 0M;
+                    decimal.TryParse(this._NetPL, out netPL);
                     // Colour code: 1 for positive, 2 for negative, 0 for zero or text that does
                     // not parse, "-" included.
-                    if (result > 0M)
+                    if (netPL > 0M)
                     {
                         this.ColorNetPL = 1;
                     }
-                    else if (result < 0M)
+                    else if (netPL < 0M)
                     {
                         this.ColorNetPL = 2;
                     }
@@ -1262,16 +1262,16 @@ namespace Order
                     }
                     else
                     {
-                        decimal d2 = new decimal(0L);
-                        decimal.TryParse(this.PositionCost, out d2);
-                        if (d2 == 0M)
+                        decimal positionCost = 0M;
+                        decimal.TryParse(this.PositionCost, out positionCost);
+                        if (positionCost == 0M)
                         {
                             this.NetPLPercent = "0%";
                         }
                         else
                         {
                             // Example: net P/L -30 against cost 600 gives "-5.00%".
-                            this.NetPLPercent = string.Format("{0:F2}%", (result / Math.Abs(d2)) * 100M);
+                            this.NetPLPercent = string.Format("{0:F2}%", (netPL / Math.Abs(positionCost)) * 100M);
                         }
                     }
                 }
@@ -1282,7 +1282,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.NetPL == null) ? "" : this.NetPL.Replace("%", ""), out result);
                 return result;
             }
@@ -1312,7 +1312,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.NetPLPercent == null) ? "" : this.NetPLPercent.Replace("%", ""), out result);
                 return result;
             }
@@ -1419,27 +1419,27 @@ namespace Order
                     this.Notify("Sort_PositionCost");
                     // Both percentages use PositionCost as their base, so they are refreshed
                     // whenever it changes, including from CalcCost.
-                    decimal result = new decimal(0L);
-                    decimal.TryParse(this.PositionCost, out result);
-                    decimal d2 = new decimal(0L);
-                    decimal.TryParse(this.DayPL, out d2);
-                    if (result == 0M)
+                    decimal positionCost = 0M;
+                    decimal.TryParse(this.PositionCost, out positionCost);
+                    decimal dayPL = 0M;
+                    decimal.TryParse(this.DayPL, out dayPL);
+                    if (positionCost == 0M)
                     {
                         this.DayPLPercent = "0%";
                     }
                     else
                     {
-                        this.DayPLPercent = string.Format("{0:F2}%", (d2 / Math.Abs(result)) * 100M);
+                        this.DayPLPercent = string.Format("{0:F2}%", (dayPL / Math.Abs(positionCost)) * 100M);
                     }
-                    decimal x = new decimal(0L);
-                    decimal.TryParse(this.NetPL, out x);
-                    if (result == 0M)
+                    decimal netPL = 0M;
+                    decimal.TryParse(this.NetPL, out netPL);
+                    if (positionCost == 0M)
                     {
                         this.NetPLPercent = "0%";
                     }
                     else
                     {
-                        this.NetPLPercent = string.Format("{0:F2}%", (x / Math.Abs(result)) * 100M);
+                        this.NetPLPercent = string.Format("{0:F2}%", (netPL / Math.Abs(positionCost)) * 100M);
                     }
                 }
             }
@@ -1449,7 +1449,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.PositionCost == null) ? "" : this.PositionCost.Replace("%", ""), out result);
                 return result;
             }
@@ -1475,20 +1475,20 @@ namespace Order
                     // be non-null, because ToLower is called on it.
                     if ((this.StrikePrice != null) && (this.StrikePrice != "-"))
                     {
-                        decimal result = new decimal(0L);
-                        decimal.TryParse(this.TradingPrice, out result);
-                        decimal d2 = new decimal(0L);
-                        decimal.TryParse(this.StrikePrice, out d2);
+                        decimal tradingPrice = 0M;
+                        decimal.TryParse(this.TradingPrice, out tradingPrice);
+                        decimal strikePrice = 0M;
+                        decimal.TryParse(this.StrikePrice, out strikePrice);
                         if (this.CallPut.ToLower() == "c")
                         {
                             // Call: max(trade − strike, 0). Example: 105 vs strike 100 gives
                             // "5.00"; 95 gives "0.00".
-                            this.RealValue = Math.Max((decimal) (result - d2), (decimal) 0M).ToString("N");
+                            this.RealValue = Math.Max(tradingPrice - strikePrice, 0M).ToString("N");
                         }
                         else if (this.CallPut.ToLower() == "p")
                         {
                             // Put: max(strike − trade, 0). Example: 95 vs strike 100 gives "5.00".
-                            this.RealValue = Math.Max((decimal) (d2 - result), (decimal) 0M).ToString("N");
+                            this.RealValue = Math.Max(strikePrice - tradingPrice, 0M).ToString("N");
                         }
                     }
                 }
@@ -1499,7 +1499,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse(this.TradingPrice, out result);
                 return result;
             }
@@ -1529,7 +1529,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.UpperLimitPrice == null) ? "" : this.UpperLimitPrice.Replace("%", ""), out result);
                 return result;
             }
@@ -1559,7 +1559,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.LowerLimitPrice == null) ? "" : this.LowerLimitPrice.Replace("%", ""), out result);
                 return result;
             }
@@ -1589,7 +1589,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 // The up and down arrow marks are stripped along with "%" so the change sorts
                 // numerically.
                 decimal.TryParse((this.Change == null) ? "" : this.Change.Replace("%", "").Replace("▼", "").Replace("▲", ""), out result);
@@ -1621,7 +1621,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.MarketValue == null) ? "" : this.MarketValue.Replace("%", ""), out result);
                 return result;
             }
@@ -1653,7 +1653,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.Bid == null) ? "" : this.Bid.Replace("%", ""), out result);
                 return result;
             }
@@ -1684,7 +1684,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.Ask == null) ? "" : this.Ask.Replace("%", ""), out result);
                 return result;
             }
@@ -1703,22 +1703,22 @@ namespace Order
             {
                 if ((this.Bid != null) && (this.Ask != null))
                 {
-                    decimal result = new decimal(0L);
-                    decimal d2 = new decimal(0L);
-                    decimal.TryParse(this.Bid, out result);
-                    decimal.TryParse(this.Ask, out d2);
+                    decimal bid = 0M;
+                    decimal ask = 0M;
+                    decimal.TryParse(this.Bid, out bid);
+                    decimal.TryParse(this.Ask, out ask);
                     // Example: bid 10.1 and ask 10.3 give "10.2". A side that fails to parse
                     // counts as 0.
-                    string str = string.Format("{0}", (result + d2) / 2M);
-                    if (((str != null) && (this.ReferencePrice != null)) && ((this.UpperLimitPrice != null) && (this.LowerLimitPrice != null)))
+                    string mid = string.Format("{0}", (bid + ask) / 2M);
+                    if (((mid != null) && (this.ReferencePrice != null)) && ((this.UpperLimitPrice != null) && (this.LowerLimitPrice != null)))
                     {
-                        long num = TCoreAPI.Util.ConvertToTrade(this.Symbol, str);
-                        long num2 = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.ReferencePrice);
-                        long num3 = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.UpperLimitPrice);
-                        long num4 = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.LowerLimitPrice);
-                        this.ColorMid = Common.getColorType(1, num, num2, num3, num4);
+                        long midPrice = TCoreAPI.Util.ConvertToTrade(this.Symbol, mid);
+                        long reference = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.ReferencePrice);
+                        long upper = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.UpperLimitPrice);
+                        long lower = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.LowerLimitPrice);
+                        this.ColorMid = Common.getColorType(1, midPrice, reference, upper, lower);
                     }
-                    return str;
+                    return mid;
                 }
                 this.ColorMid = 0;
                 return "";
@@ -1750,11 +1750,11 @@ namespace Order
                     // comparison.
                     if (((this._Theory != null) && (this.ReferencePrice != null)) && ((this.UpperLimitPrice != null) && (this.LowerLimitPrice != null)))
                     {
-                        long num = TCoreAPI.Util.ConvertToTrade(this.Symbol, this._Theory);
-                        long num2 = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.ReferencePrice);
-                        long num3 = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.UpperLimitPrice);
-                        long num4 = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.LowerLimitPrice);
-                        this.ColorTheory = Common.getColorType(1, num, num2, num3, num4);
+                        long theory = TCoreAPI.Util.ConvertToTrade(this.Symbol, this._Theory);
+                        long reference = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.ReferencePrice);
+                        long upper = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.UpperLimitPrice);
+                        long lower = TCoreAPI.Util.ConvertToTrade(this.Symbol, this.LowerLimitPrice);
+                        this.ColorTheory = Common.getColorType(1, theory, reference, upper, lower);
                     }
                     this.Notify("Theory");
                     this.Notify("Sort_Theory");
@@ -1766,7 +1766,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.Theory == null) ? "" : this.Theory.Replace("%", ""), out result);
                 return result;
             }
@@ -1821,7 +1821,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.RealValue == null) ? "" : this.RealValue.Replace("%", ""), out result);
                 return result;
             }
@@ -1851,7 +1851,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.UsedMargin == null) ? "" : this.UsedMargin.Replace("%", ""), out result);
                 return result;
             }
@@ -1875,11 +1875,11 @@ namespace Order
                     this.Notify("Sort_Commission");
                     // NetPL depends on commission, so it is recomputed; DayPL text that does not
                     // parse counts as 0.
-                    decimal result = new decimal(0L);
-                    decimal.TryParse(this.DayPL, out result);
-                    decimal d2 = new decimal(0L);
-                    decimal.TryParse(this.Commission, out d2);
-                    this.NetPL = (result - d2).ToString("N");
+                    decimal dayPL = 0M;
+                    decimal.TryParse(this.DayPL, out dayPL);
+                    decimal commission = 0M;
+                    decimal.TryParse(this.Commission, out commission);
+                    this.NetPL = (dayPL - commission).ToString("N");
                 }
             }
         }
@@ -1888,7 +1888,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.Commission == null) ? "" : this.Commission.Replace("%", ""), out result);
                 return result;
             }
@@ -1953,7 +1953,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.FutureTradingPrice == null) ? "" : this.FutureTradingPrice.Replace("%", ""), out result);
                 return result;
             }
@@ -1983,7 +1983,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.FutureChange == null) ? "" : this.FutureChange.Replace("%", "").Replace("▼", "").Replace("▲", ""), out result);
                 return result;
             }
@@ -2013,7 +2013,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.FutureChangePercent == null) ? "" : this.FutureChangePercent.Replace("%", ""), out result);
                 return result;
             }
@@ -2043,7 +2043,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.ReferencePrice == null) ? "" : this.ReferencePrice.Replace("%", ""), out result);
                 return result;
             }
@@ -2073,7 +2073,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.PrevSettlementPrice == null) ? "" : this.PrevSettlementPrice.Replace("%", ""), out result);
                 return result;
             }
@@ -2103,7 +2103,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.SettlementPrice == null) ? "" : this.SettlementPrice.Replace("%", ""), out result);
                 return result;
             }
@@ -2133,7 +2133,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.SettlementPriceChange == null) ? "" : this.SettlementPriceChange.Replace("%", "").Replace("▼", "").Replace("▲", ""), out result);
                 return result;
             }
@@ -2163,7 +2163,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.SettlementPriceChangePercent == null) ? "" : this.SettlementPriceChangePercent.Replace("%", ""), out result);
                 return result;
             }
@@ -2630,7 +2630,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.IV == null) ? "" : this.IV.Replace("%", ""), out result);
                 return result;
             }
@@ -2708,7 +2708,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.Delta == null) ? "" : this.Delta.Replace("%", ""), out result);
                 return result;
             }
@@ -2738,7 +2738,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.Gamma == null) ? "" : this.Gamma.Replace("%", ""), out result);
                 return result;
             }
@@ -2768,7 +2768,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.Theta == null) ? "" : this.Theta.Replace("%", ""), out result);
                 return result;
             }
@@ -2798,7 +2798,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.Vega == null) ? "" : this.Vega.Replace("%", ""), out result);
                 return result;
             }
@@ -2828,7 +2828,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.Rho == null) ? "" : this.Rho.Replace("%", ""), out result);
                 return result;
             }
@@ -2890,7 +2890,7 @@ namespace Order
         {
             get
             {
-                decimal result = new decimal(0L);
+                decimal result = 0M;
                 decimal.TryParse((this.StrikePrice == null) ? "" : this.StrikePrice.Replace("%", ""), out result);
                 return result;
             }

@@ -562,27 +562,27 @@ namespace Order
                                         // as blank. For example, 12345678900 / 1000000 =
                                         // 12345.6789, which "N" formats as "12,345.68" (two
                                         // decimals, culture separators).
-                                        mData.BeginningBalance = longBeginningBalance == long.MinValue ? "" : ((decimal)longBeginningBalance / new decimal(1000000)).ToString("N");
-                                        mData.PreCredit = longPreCredit == long.MinValue ? "" : ((decimal)longPreCredit / new decimal(1000000)).ToString("N");
-                                        mData.PreMortgage = longPreMortgage == long.MinValue ? "" : ((decimal)longPreMortgage / new decimal(1000000)).ToString("N");
-                                        mData.Mortgage = longMortgage == long.MinValue ? "" : ((decimal)longMortgage / new decimal(1000000)).ToString("N");
-                                        mData.Deposit = longDeposit == long.MinValue ? "" : ((decimal)longDeposit / new decimal(1000000)).ToString("N");
-                                        mData.Withdraw = longWithdraw == long.MinValue ? "" : ((decimal)longWithdraw / new decimal(1000000)).ToString("N");
-                                        mData.EndingBalance = longEndingBalance == long.MinValue ? "" : ((decimal)longEndingBalance / new decimal(1000000)).ToString("N");
-                                        mData.GrossPL = longGrossPL == long.MinValue ? "" : ((decimal)longGrossPL / new decimal(1000000)).ToString("N");
-                                        mData.GrossOptionPL = longGrossOptionPL == long.MinValue ? "" : ((decimal)longGrossOptionPL / new decimal(1000000)).ToString("N");
-                                        mData.Commission = longCommission == long.MinValue ? "" : ((decimal)longCommission / new decimal(1000000)).ToString("N");
-                                        mData.CurrMargin = longCurrMargin == long.MinValue ? "" : ((decimal)longCurrMargin / new decimal(1000000)).ToString("N");
-                                        mData.FrozenMargin = longFrozenMargin == long.MinValue ? "" : ((decimal)longFrozenMargin / new decimal(1000000)).ToString("N");
-                                        mData.FrozenCommission = longFrozenCommission == long.MinValue ? "" : ((decimal)longFrozenCommission / new decimal(1000000)).ToString("N");
-                                        mData.OptionPremium = longOptionPremium == long.MinValue ? "" : ((decimal)longOptionPremium / new decimal(1000000)).ToString("N");
-                                        mData.FrozenCash = longFrozenCash == long.MinValue ? "" : ((decimal)longFrozenCash / new decimal(1000000)).ToString("N");
-                                        mData.Credit = longCredit == long.MinValue ? "" : ((decimal)longCredit / new decimal(1000000)).ToString("N");
-                                        mData.ExcessEquity = longExcessEquity == long.MinValue ? "" : ((decimal)longExcessEquity / new decimal(1000000)).ToString("N");
-                                        mData.ReserveBalance = longReserveBalance == long.MinValue ? "" : ((decimal)longReserveBalance / new decimal(1000000)).ToString("N");
-                                        mData.WithdrawQuota = longWithdrawQuota == long.MinValue ? "" : ((decimal)longWithdrawQuota / new decimal(1000000)).ToString("N");
-                                        mData.PreMargin = longPreMargin == long.MinValue ? "" : ((decimal)longPreMargin / new decimal(1000000)).ToString("N");
-                                        mData.CashIn = longCashIn == long.MinValue ? "" : ((decimal)longCashIn / new decimal(1000000)).ToString("N");
+                                        mData.BeginningBalance = longBeginningBalance == long.MinValue ? "" : ((decimal)longBeginningBalance / 1000000M).ToString("N");
+                                        mData.PreCredit = longPreCredit == long.MinValue ? "" : ((decimal)longPreCredit / 1000000M).ToString("N");
+                                        mData.PreMortgage = longPreMortgage == long.MinValue ? "" : ((decimal)longPreMortgage / 1000000M).ToString("N");
+                                        mData.Mortgage = longMortgage == long.MinValue ? "" : ((decimal)longMortgage / 1000000M).ToString("N");
+                                        mData.Deposit = longDeposit == long.MinValue ? "" : ((decimal)longDeposit / 1000000M).ToString("N");
+                                        mData.Withdraw = longWithdraw == long.MinValue ? "" : ((decimal)longWithdraw / 1000000M).ToString("N");
+                                        mData.EndingBalance = longEndingBalance == long.MinValue ? "" : ((decimal)longEndingBalance / 1000000M).ToString("N");
+                                        mData.GrossPL = longGrossPL == long.MinValue ? "" : ((decimal)longGrossPL / 1000000M).ToString("N");
+                                        mData.GrossOptionPL = longGrossOptionPL == long.MinValue ? "" : ((decimal)longGrossOptionPL / 1000000M).ToString("N");
+                                        mData.Commission = longCommission == long.MinValue ? "" : ((decimal)longCommission / 1000000M).ToString("N");
+                                        mData.CurrMargin = longCurrMargin == long.MinValue ? "" : ((decimal)longCurrMargin / 1000000M).ToString("N");
+                                        mData.FrozenMargin = longFrozenMargin == long.MinValue ? "" : ((decimal)longFrozenMargin / 1000000M).ToString("N");
+                                        mData.FrozenCommission = longFrozenCommission == long.MinValue ? "" : ((decimal)longFrozenCommission / 1000000M).ToString("N");
+                                        mData.OptionPremium = longOptionPremium == long.MinValue ? "" : ((decimal)longOptionPremium / 1000000M).ToString("N");
+                                        mData.FrozenCash = longFrozenCash == long.MinValue ? "" : ((decimal)longFrozenCash / 1000000M).ToString("N");
+                                        mData.Credit = longCredit == long.MinValue ? "" : ((decimal)longCredit / 1000000M).ToString("N");
+                                        mData.ExcessEquity = longExcessEquity == long.MinValue ? "" : ((decimal)longExcessEquity / 1000000M).ToString("N");
+                                        mData.ReserveBalance = longReserveBalance == long.MinValue ? "" : ((decimal)longReserveBalance / 1000000M).ToString("N");
+                                        mData.WithdrawQuota = longWithdrawQuota == long.MinValue ? "" : ((decimal)longWithdrawQuota / 1000000M).ToString("N");
+                                        mData.PreMargin = longPreMargin == long.MinValue ? "" : ((decimal)longPreMargin / 1000000M).ToString("N");
+                                        mData.CashIn = longCashIn == long.MinValue ? "" : ((decimal)longCashIn / 1000000M).ToString("N");
 
                                         //看裡頭有沒有浮動損益的數據
                                         if (Common.m_dict_AccPL.ContainsKey(mData.BrokerID + "-" + mData.Account))
@@ -805,13 +805,13 @@ namespace Order
                                             outData.AvgPrice == long.MinValue ? 0 : outData.AvgPrice,
                                             outData.LongAvgPrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.LongAvgPrice),
                                             outData.ShortAvgPrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.ShortAvgPrice),
-                                            outData.UnrealizedPL == long.MinValue ? 0 : (decimal)outData.UnrealizedPL / new decimal(10000000000),
+                                            outData.UnrealizedPL == long.MinValue ? 0 : (decimal)outData.UnrealizedPL / 10000000000M,
                                             outData.BrokerID,
                                             outData.Symbol,
                                             outData.CurrencyToSystem,
                                             outData.AccountName,
-                                            outData.UsedMargin == long.MinValue ? "" : ((decimal)outData.UsedMargin / new decimal(10000000000)).ToString("N"),
-                                            outData.Commission == long.MinValue ? "" : ((decimal)outData.Commission / new decimal(10000000000)).ToString("N"),
+                                            outData.UsedMargin == long.MinValue ? "" : ((decimal)outData.UsedMargin / 10000000000M).ToString("N"),
+                                            outData.Commission == long.MinValue ? "" : ((decimal)outData.Commission / 10000000000M).ToString("N"),
                                             outData.StrikePrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.StrikePrice),
                                             outData.CallPut,
                                             outData.SettlementPrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.SettlementPrice),
@@ -824,17 +824,17 @@ namespace Order
                                             outData.ShortFrozenAmount == long.MinValue ? 0 : (int)outData.ShortFrozenAmount,
                                             outData.OpenVolume,
                                             outData.CloseVolume,
-                                            outData.PositionCost == long.MinValue ? "" : ((decimal)outData.PositionCost / new decimal(10000000000)).ToString("N"),
-                                            outData.OpenCost == long.MinValue ? "" : ((decimal)outData.OpenCost / new decimal(10000000000)).ToString("N"),
-                                            outData.OpenAmount == long.MinValue ? "" : ((decimal)outData.OpenAmount / new decimal(10000000000)).ToString("N"),
-                                            outData.CloseAmount == long.MinValue ? "" : ((decimal)outData.CloseAmount / new decimal(10000000000)).ToString("N"),
-                                            outData.CloseProfitByDate == long.MinValue ? "" : ((decimal)outData.CloseProfitByDate / new decimal(10000000000)).ToString("N"),
-                                            outData.CloseProfitByTrade == long.MinValue ? "" : ((decimal)outData.CloseProfitByTrade / new decimal(10000000000)).ToString("N"),
-                                            outData.PreMargin == long.MinValue ? "" : ((decimal)outData.PreMargin / new decimal(10000000000)).ToString("N"),
-                                            outData.FrozenCash == long.MinValue ? "" : ((decimal)outData.FrozenCash / new decimal(10000000000)).ToString("N"),
-                                            outData.CashIn == long.MinValue ? "" : ((decimal)outData.CashIn / new decimal(10000000000)).ToString("N"),
+                                            outData.PositionCost == long.MinValue ? "" : ((decimal)outData.PositionCost / 10000000000M).ToString("N"),
+                                            outData.OpenCost == long.MinValue ? "" : ((decimal)outData.OpenCost / 10000000000M).ToString("N"),
+                                            outData.OpenAmount == long.MinValue ? "" : ((decimal)outData.OpenAmount / 10000000000M).ToString("N"),
+                                            outData.CloseAmount == long.MinValue ? "" : ((decimal)outData.CloseAmount / 10000000000M).ToString("N"),
+                                            outData.CloseProfitByDate == long.MinValue ? "" : ((decimal)outData.CloseProfitByDate / 10000000000M).ToString("N"),
+                                            outData.CloseProfitByTrade == long.MinValue ? "" : ((decimal)outData.CloseProfitByTrade / 10000000000M).ToString("N"),
+                                            outData.PreMargin == long.MinValue ? "" : ((decimal)outData.PreMargin / 10000000000M).ToString("N"),
+                                            outData.FrozenCash == long.MinValue ? "" : ((decimal)outData.FrozenCash / 10000000000M).ToString("N"),
+                                            outData.CashIn == long.MinValue ? "" : ((decimal)outData.CashIn / 10000000000M).ToString("N"),
                                             outData.StrikeFrozen,
-                                            outData.StrikeFrozenAmount == long.MinValue ? "" : ((decimal)outData.StrikeFrozenAmount / new decimal(10000000000)).ToString("N"),
+                                            outData.StrikeFrozenAmount == long.MinValue ? "" : ((decimal)outData.StrikeFrozenAmount / 10000000000M).ToString("N"),
                                             outData.AbandonFrozen,
                                             outData.CombPosition,
                                             outData.CombLongFrozen,
@@ -1093,15 +1093,15 @@ namespace Order
                                         string BrokerID = outData.BrokerID;
                                         string BrokerName = outData.BrokerName;
                                         string ClosePrice = outData.ClosePrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.ClosePrice);
-                                        string CloseProfitByDate = outData.CloseProfitByDate == long.MinValue ? "" : ((decimal)outData.CloseProfitByDate / new decimal(10000000000)).ToString("N");
-                                        string CloseProfitByTrade = outData.CloseProfitByTrade == long.MinValue ? "" : ((decimal)outData.CloseProfitByTrade / new decimal(10000000000)).ToString("N");
-                                        string Fee = outData.Fee == long.MinValue ? "" : ((decimal)outData.Fee / new decimal(10000000000)).ToString("N");
+                                        string CloseProfitByDate = outData.CloseProfitByDate == long.MinValue ? "" : ((decimal)outData.CloseProfitByDate / 10000000000M).ToString("N");
+                                        string CloseProfitByTrade = outData.CloseProfitByTrade == long.MinValue ? "" : ((decimal)outData.CloseProfitByTrade / 10000000000M).ToString("N");
+                                        string Fee = outData.Fee == long.MinValue ? "" : ((decimal)outData.Fee / 10000000000M).ToString("N");
                                         string OpenPrice = outData.OpenPrice == long.MinValue ? "" : TCoreAPI.Util.ConvertToDisplay(outData.Symbol, outData.OpenPrice);
                                         string OrderID = outData.OrderID;
                                         string OrgOrderID = outData.OrgOrderID;
                                         int Side = outData.Side;
                                         string Symbol = outData.Symbol;
-                                        string Tax = outData.Tax == long.MinValue ? "" : ((decimal)outData.Tax / new decimal(10000000000)).ToString("N");
+                                        string Tax = outData.Tax == long.MinValue ? "" : ((decimal)outData.Tax / 10000000000M).ToString("N");
                                         int TradingDay = outData.TradingDay;
                                         string CloseVolume = outData.GetItemData("CloseVolume");
                                         int CloseQuantity = outData.CloseQuantity;
