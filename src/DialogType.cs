@@ -1,8 +1,8 @@
 namespace Order
 {
     /// <summary>
-    /// DialogWindow type codes. Callers pass some as numbers: 4 when the margin query fails, 5
-    /// when the position query fails, 7 when the margin reload times out.
+    /// DialogWindow type codes. They are passed as ints, also as the message data that asks the
+    /// margin and position screens to show a failed query.
     /// </summary>
     public enum DialogType
     {

@@ -197,12 +197,12 @@ namespace Order
                 {
                     reloadTimer.Dispose();
                     reloadTimer = null;
-                    ShowQueryFaileMessageWindow(7); // RefreshVerificationFail 
+                    ShowQueryFailMessageWindow((int)DialogType.MarginRequirementOutOfTime);
                 }
             }));
         }
 
-        private void ShowQueryFaileMessageWindow(int msg_type)
+        private void ShowQueryFailMessageWindow(int msg_type)
         {
             // All UI work is queued to the UI thread.
             // The reload button and the loading overlay are reset only after the modal dialog
@@ -369,7 +369,7 @@ namespace Order
                 if (Group.ToString() == "OrderManager_ShowQueryMarginFailMsgWindow")
                 {
                     int msg_type = int.Parse(MsgData.ToString());
-                    ShowQueryFaileMessageWindow(msg_type);
+                    ShowQueryFailMessageWindow(msg_type);
                 }
                 else if (Group.ToString() == "OrderManager_ShowLoadingMargin")
                 {

@@ -611,7 +611,7 @@ namespace Order
                                 }
                                 else if (itemCount == -200)
                                 {
-                                    Func.SendMessage(this, MSG_TYPE.StringData, 4, "OrderManager_ShowQueryMarginFailMsgWindow");
+                                    Func.SendMessage(this, MSG_TYPE.StringData, (int)DialogType.MarginRequirementFail, "OrderManager_ShowQueryMarginFailMsgWindow");
                                 }
                             }
                             catch (Exception ex)
@@ -922,7 +922,7 @@ namespace Order
                             }
                             else if (itemCount == -200)
                             {
-                                Func.SendMessage(this, MSG_TYPE.StringData, 5, "OrderManager_ShowQueryPositionFailMsgWindow");
+                                Func.SendMessage(this, MSG_TYPE.StringData, (int)DialogType.OpenPositionFail, "OrderManager_ShowQueryPositionFailMsgWindow");
                             }
                         }));
 
