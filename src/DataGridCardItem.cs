@@ -12,7 +12,7 @@ using I4Framework;
 
 namespace Order
 {
-    #region HistoryIndexData
+    #region ClosedPositionData
         /// <summary>
         /// One closed-position row for the grid, with a DetailData list of child rows of the same
         /// type. Every setter returns early on an equal value, so PropertyChanged fires only on a

@@ -698,8 +698,7 @@ namespace Order
                 // The key is "TradeReport.k53" with the raw value appended, e.g. 1 gives
                 // "TradeReport.k531". A missing resource falls back to the number as text. The
                 // TimeInForce setter does not notify this property.
-                string res = Func.GetResource("TradeReport.k53"+_TimeInForce, _TimeInForce.ToString()).ToString();
-                return res;
+                return Func.GetResource("TradeReport.k53"+_TimeInForce, _TimeInForce.ToString()).ToString();
             }
             set { }
         }
