@@ -1287,11 +1287,11 @@ namespace Order
 
                     if (data.BrokerID + "-" + data.Account == AccMask)
                     {
-                        foreach (ClosedPositionData data2 in Common.closedPositionSummary)
+                        foreach (ClosedPositionData summary in Common.closedPositionSummary)
                         {
-                            if (data2.BrokerID + "-" + data2.Account == AccMask && data2.Symbol == data.Symbol)
+                            if (summary.BrokerID + "-" + summary.Account == AccMask && summary.Symbol == data.Symbol)
                             {
-                                record = data2;
+                                record = summary;
                                 break;
                             }
                         }
