@@ -2157,7 +2157,7 @@ namespace Order
 
                         if (msgData != "")
                         {
-                            foreach (string str in msgData.Split(','))
+                            foreach (string str in checkedAccounts)
                             {
                                 if (fromUC != "")
                                 {
